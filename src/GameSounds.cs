@@ -62,6 +62,8 @@ public class GameSounds : MonoBehaviour {
     }
 
     public void playMenuMusic() {
+        audioMusic.clip = menuMusic;
+        audioMusic.Play();
     }
 
     public void playNewBallAdded() {
