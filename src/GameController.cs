@@ -969,11 +969,11 @@ public class GameController : MonoBehaviour
             // state.
             if (boxToY == -1)
             {
-                boxToY = gameObj.transform.position.y;
+                boxToY = gameObj.transform.localPosition.y;
             }
-            else if (!gameObj.GetComponent<BoxBase>().isTouched && gameObj.transform.position.y < boxToY)
+            else if (!gameObj.GetComponent<BoxBase>().isTouched && gameObj.transform.localPosition.y < boxToY)
             {
-                boxToY = gameObj.transform.position.y;
+                boxToY = gameObj.transform.localPosition.y;
             }
             else if (gameObj.GetComponent<BoxBase>().isTouched)
             {
@@ -1001,11 +1001,11 @@ public class GameController : MonoBehaviour
         {
             if (boxToY == -1)
             {
-                boxToY = gameObj.transform.position.y;
+                boxToY = gameObj.transform.localPosition.y;
             }
-            else if (!gameObj.GetComponent<BoxBase>().isTouched && gameObj.transform.position.y < boxToY)
+            else if (!gameObj.GetComponent<BoxBase>().isTouched && gameObj.transform.localPosition.y < boxToY)
             {
-                boxToY = gameObj.transform.position.y;
+                boxToY = gameObj.transform.localPosition.y;
             }
             else if (gameObj.GetComponent<BoxBase>().isTouched)
             {

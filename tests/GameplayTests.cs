@@ -66,4 +66,175 @@ public class GameplayTests : SceneTest {
         playTiles(4);
         Assert.True(waitUntil(() => shown("Canvas/GameContainer/Round") && text("Canvas/GameContainer/Round") == "Endless"));
     }
+
+    [Fact]
+    public void AMissedTileEndsTheRunAndOffersRevival() {
+        playSong();
+        playTiles(1);
+        Assert.True(waitUntil(() => shown("World/BoxSelectedFail")));
+        Assert.Equal(GameController.GAME_STATE.PRE_GAME_OVER, game.gameState);
+        Assert.Contains("[sound] Note21 pitch 1 volume 0.5", reports.ToString());
+        Assert.Contains(tiles(), b => !b.isTouched && b.transform.position.x == game.boxSelectedFail.transform.position.x);
+
+        loseRun();
+        Assert.Equal(GameController.GAME_STATE.GAME_OVER, game.gameState);
+        Assert.Equal("Score: 1", text("Canvas/GameResult/RevivalDialog/Score"));
+        Assert.Equal("Best: 1", text("Canvas/GameResult/RevivalDialog/Best"));
+        Assert.Equal("20", text("Canvas/GameResult/RevivalDialog/CountDown"));
+        Assert.True(shown("Canvas/GameResult/RevivalDialog/Star1"));
+        Assert.False(shown("Canvas/GameResult/RevivalDialog/Star2"));
+        Assert.Equal(1, GameStatic.getHighScore(SONG));
+        Assert.Equal(1, GameStatic.getHighScoreStar(SONG));
+        Host.Wait(1);
+        Assert.Equal("19", text("Canvas/GameResult/RevivalDialog/CountDown"));
+    }
+
+    [Fact]
+    public void ATapInAnEmptyLaneBesideATileEndsTheRun() {
+        playSong();
+        Host.Tap(540, 100);
+        Assert.Equal(GameController.GAME_STATE.PLAYING, game.gameState);
+
+        BoxBase first = nextTile();
+        Vector2 p = screenOf(first, first.sizeY / 2);
+        float lane = p.x < 540 ? p.x + 270 : p.x - 270;
+        Host.Tap(lane, p.y);
+        Assert.Equal(GameController.GAME_STATE.PRE_GAME_OVER, game.gameState);
+        Assert.Contains("[sound] Note21 pitch 1 volume 1", reports.ToString());
+        Assert.Equal(first.transform.position.y, game.boxSelectedFail.transform.position.y);
+        Assert.NotEqual(first.transform.position.x, game.boxSelectedFail.transform.position.x);
+        loseRun();
+        Assert.True(shown("Canvas/GameResult/RevivalDialog"));
+    }
+
+    [Fact]
+    public void RevivalWatchesAnAdAndGoesOnTwiceAtMost() {
+        playSong();
+        playTiles(1);
+        loseRun();
+        click("Canvas/GameResult/RevivalDialog/Revive");
+        Assert.Contains("[Unity Ads] rewardedVideo shown", reports.ToString());
+        Assert.False(shown("Canvas/GameResult/RevivalDialog"));
+        Assert.Equal(1, GameStatic.ins.numberRevival);
+        BoxBase lowest = tiles().First(b => !b.isTouched);
+        Assert.Equal(game.defaulBoxPos[0].position.y, lowest.transform.position.y, 3);
+        click("Canvas/GameContainer/ButtonStart");
+        Assert.Equal(GameController.GAME_STATE.PLAYING, game.gameState);
+
+        loseRun();
+        Assert.True(shown("Canvas/GameResult/RevivalDialog"));
+        click("Canvas/GameResult/RevivalDialog/Revive");
+        click("Canvas/GameContainer/ButtonStart");
+        Assert.Equal(2, GameStatic.ins.numberRevival);
+        loseRun();
+        Assert.True(shown("Canvas/GameResult/ResultScreen"));
+        Assert.False(shown("Canvas/GameResult/RevivalDialog"));
+    }
+
+    [Fact]
+    public void WithoutAnAdOrInTimeTheRevivalGivesTheResults() {
+        UnityEngine.Advertisements.Advertisement.noFill = true;
+        GoogleMobileAds.Api.MobileAds.noFill = true;
+        restart();
+        playSong();
+        loseRun();
+        click("Canvas/GameResult/RevivalDialog/Revive");
+        Assert.True(shown("Canvas/GameResult/ResultScreen"));
+        Assert.Equal(0, GameStatic.ins.numberRevival);
+
+        click("Canvas/GameResult/ResultScreen/Replay");
+        click("Canvas/GameContainer/ButtonStart");
+        loseRun();
+        Host.Wait(19);
+        Assert.True(shown("Canvas/GameResult/RevivalDialog"));
+        Host.Wait(1.1f);
+        Assert.False(shown("Canvas/GameResult/RevivalDialog"));
+        Assert.True(shown("Canvas/GameResult/ResultScreen"));
+    }
+
+    [Fact]
+    public void ResultsShowTheRunAndItsRankThenHomeOrReplay() {
+        playSong();
+        playTiles(1);
+        loseRun();
+        click("Canvas/GameResult/RevivalDialog/NoThanks");
+        Assert.Equal("Part Of Me", text("Canvas/GameResult/ResultScreen/Song"));
+        Assert.Equal("1", text("Canvas/GameResult/ResultScreen/Score"));
+        Assert.Equal("Best 1", text("Canvas/GameResult/ResultScreen/Best"));
+        Assert.Equal("Speed: x1.1", text("Canvas/GameResult/ResultScreen/Speed"));
+        Assert.True(shown("Canvas/GameResult/ResultScreen/Star1"));
+        Assert.False(shown("Canvas/GameResult/ResultScreen/Star2"));
+        Host.Wait(1);
+        Assert.Equal("1/1", text("Canvas/GameResult/ResultScreen/Rank"));
+
+        click("Canvas/GameResult/ResultScreen/Home");
+        Assert.True(shown("Canvas/MainMenu"));
+        Assert.False(shown("Canvas/GameResult/ResultScreen"));
+        playSong();
+        playTiles(3);
+        loseRun();
+        click("Canvas/GameResult/RevivalDialog/NoThanks");
+        Host.Wait(1);
+        Assert.Equal("Best 3", text("Canvas/GameResult/ResultScreen/Best"));
+        Assert.Equal("1/2", text("Canvas/GameResult/ResultScreen/Rank"));
+
+        click("Canvas/GameResult/ResultScreen/Replay");
+        Assert.False(shown("Canvas/GameResult/ResultScreen"));
+        Assert.True(shown("Canvas/GameContainer/ButtonStart"));
+        Assert.Equal("0", text("Canvas/GameContainer/Score"));
+        Assert.Empty(tiles());
+    }
+
+    [Fact]
+    public void TwoStarsUnlockTheNextSongAndItsPromptPlaysIt() {
+        playSong();
+        playTiles(4);
+        Assert.True(waitUntil(() => game.currentStar == 2));
+        loseRun();
+        click("Canvas/GameResult/RevivalDialog/NoThanks");
+        Assert.True(GameStatic.ins.isSongUnlock("katy-perry_the-one-that-got-away"));
+        Host.Wait(0.9f);
+        Assert.False(shown("Canvas/UnlockSong"));
+        Host.Wait(0.2f);
+        Assert.Equal("The One That Got Away", text("Canvas/UnlockSong/Song"));
+
+        click("Canvas/UnlockSong/Play");
+        Assert.False(shown("Canvas/UnlockSong"));
+        Assert.Equal("Song: The One That Got Away", text("Canvas/GameContainer/BottomInfo/Song"));
+    }
+
+    [Fact]
+    public void KeysGoBackPlayNotesAndPause() {
+        click("Canvas/MainMenu/SongList/Cell0/Play");
+        Host.Key(KeyCode.Escape);
+        Assert.True(shown("Canvas/MainMenu"));
+        Assert.False(Host.quit);
+
+        foreach (KeyCode key in new[] { KeyCode.A, KeyCode.S, KeyCode.D, KeyCode.F, KeyCode.G }) {
+            Host.Key(key);
+        }
+        string sounds = reports.ToString();
+        Assert.Contains("[sound] Instrument1 pitch 0.354 volume 0.5", sounds);
+        Assert.Contains("[sound] Instrument1 pitch 0.375 volume 0.5", sounds);
+        Assert.Contains("[sound] Instrument1 pitch 0.397 volume 0.5", sounds);
+        Assert.Contains("[sound] Note21 pitch 1 volume 0.5", sounds);
+        Assert.Contains("[sound] Note22 pitch 1 volume 0.5", sounds);
+
+        playSong();
+        Host.Wait(0.2f);
+        Host.Key(KeyCode.P);
+        float y = tiles()[0].transform.position.y;
+        Host.Wait(0.5f);
+        Assert.Equal(y, tiles()[0].transform.position.y);
+        Host.Key(KeyCode.L);
+        Assert.True(tiles()[0].transform.position.y < y);
+
+        loseRun();
+        Host.Key(KeyCode.Escape);
+        Assert.True(shown("Canvas/GameResult/ResultScreen"));
+        Assert.False(shown("Canvas/GameResult/RevivalDialog"));
+        Host.Key(KeyCode.Escape);
+        Assert.True(shown("Canvas/MainMenu"));
+        Assert.False(Host.quit);
+    }
 }

@@ -19,6 +19,17 @@ public abstract class SceneTest : IDisposable {
         GameStatic.IsConnectedGooglePlayService = false;
         Application.persistentDataPath = dataFolder;
         Console.SetOut(reports);
+        GameSparks.Core.GSServer.events.Clear();
+        UnityEngine.Advertisements.Advertisement.noFill = false;
+        GoogleMobileAds.Api.MobileAds.noFill = false;
+        Billing.Store.answerPaid = false;
+        Boot.buildScene();
+        Host.Frame();
+    }
+
+    // The game started again on the same data folder.
+    protected static void restart() {
+        Host.Unload();
         Boot.buildScene();
         Host.Frame();
     }

@@ -65,7 +65,7 @@ namespace GoogleMobileAds.Api {
     }
 
     public class RewardBasedVideoAd {
-        private static readonly RewardBasedVideoAd instance = new RewardBasedVideoAd();
+        private static RewardBasedVideoAd instance = new RewardBasedVideoAd();
         private bool loaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<Reward> OnAdRewarded;
@@ -74,6 +74,7 @@ namespace GoogleMobileAds.Api {
         private RewardBasedVideoAd() { }
 
         public static RewardBasedVideoAd Instance { get { return instance; } }
+        internal static void unload() { instance = new RewardBasedVideoAd(); }
 
         public void LoadAd(AdRequest request, string adUnitId) {
             loaded = !MobileAds.noFill;

@@ -18,6 +18,8 @@ namespace UnityEngine.Advertisements {
             Console.WriteLine("[Unity Ads] initialized " + gameId);
         }
 
+        internal static void unload() { initialized = false; }
+
         public static bool IsReady() { return initialized && !noFill; }
         public static bool IsReady(string placementId) { return IsReady(); }
 

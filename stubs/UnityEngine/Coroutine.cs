@@ -64,7 +64,7 @@ namespace UnityEngine {
         private bool ready(bool endOfFrame) {
             switch (waitFor) {
                 case WaitForEndOfFrame _: return endOfFrame && endOfFrameCount > yieldEnd;
-                case WaitForSeconds _: return !endOfFrame && Time.time >= resumeAt;
+                case WaitForSeconds _: return !endOfFrame && Time.time >= resumeAt - 1e-4f;
                 case Coroutine c: return c.done;
                 case AsyncOperation op: return op.isDone;
                 default: return !endOfFrame && Time.frameCount > yieldFrame;

@@ -127,7 +127,8 @@ namespace UnityEngine {
 
         private static float number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
 
-        // Destroys every object of the scene and resets the player, as a new scene load would.
+        // Destroys every object of the scene and resets the player and the ad SDKs' state, as a
+        // new start of the game would.
         public static void Unload() {
             foreach (GameObject root in GameObject.all.Where(go => go.transform.parent == null).ToArray()) root.destroyNow();
             GameObject.all.Clear();
@@ -139,6 +140,8 @@ namespace UnityEngine {
             Input.keysUp.Clear();
             Time.reset();
             PlayerPrefs.unload();
+            GoogleMobileAds.Api.RewardBasedVideoAd.unload();
+            Advertisements.Advertisement.unload();
             quit = false;
         }
     }

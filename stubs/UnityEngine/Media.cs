@@ -61,7 +61,7 @@ namespace UnityEngine {
         }
 
         private void Update() {
-            if (playing != null && Time.time >= endAt) {
+            if (playing != null && Time.time >= endAt - 1e-4f) {
                 string endEvent = clips[playing].endEvent;
                 playing = null;
                 if (endEvent != null) MonoBehaviour.sendMessage(gameObject, endEvent);
