@@ -10,8 +10,8 @@ using Xunit;
 // Each test starts from a fresh scene built by the start, in a fresh data folder, after its first
 // frame, and drives it through the host commands' calls; what the stand-ins report is kept.
 public abstract class SceneTest : IDisposable {
-    private readonly TextWriter stdout = Console.Out;
-    protected readonly StringWriter reports = new StringWriter();
+    private readonly TextWriter stdout = Console.Out, stderr = Console.Error;
+    protected readonly StringWriter reports = new StringWriter(), log = new StringWriter();
     protected readonly string dataFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
 
     protected SceneTest() {
@@ -19,6 +19,7 @@ public abstract class SceneTest : IDisposable {
         GameStatic.IsConnectedGooglePlayService = false;
         Application.persistentDataPath = dataFolder;
         Console.SetOut(reports);
+        Console.SetError(log);
         GameSparks.Core.GSServer.events.Clear();
         UnityEngine.Advertisements.Advertisement.noFill = false;
         GoogleMobileAds.Api.MobileAds.noFill = false;
@@ -37,6 +38,7 @@ public abstract class SceneTest : IDisposable {
     public void Dispose() {
         Host.Unload();
         Console.SetOut(stdout);
+        Console.SetError(stderr);
         Directory.Delete(dataFolder, true);
     }
 
@@ -109,6 +111,16 @@ public abstract class SceneTest : IDisposable {
 
     protected static string text(string path) {
         return GameObject.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+    }
+
+    // The rows of the song list: their number and name, or "notice".
+    protected static List<string> songRows() {
+        List<string> rows = new List<string>();
+        for (GameObject cell; (cell = GameObject.Find("Canvas/MainMenu/SongList/Cell" + rows.Count)) != null; ) {
+            Transform name = cell.transform.Find("Name");
+            rows.Add(name == null ? "notice" : cell.transform.Find("Index").GetComponent<UnityEngine.UI.Text>().text + " " + name.GetComponent<UnityEngine.UI.Text>().text);
+        }
+        return rows;
     }
 
     protected void click(string path) {
