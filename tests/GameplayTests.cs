@@ -186,6 +186,16 @@ public class GameplayTests : SceneTest {
     }
 
     [Fact]
+    public void TheRatePopupShowsAtRandomAndOpensTheStorePage() {
+        for (int i = 0; i < 100 && !shown("Canvas/RatePopup"); i++) {
+            GameStatic.ins.ratePopup.RandomShow();
+        }
+        click("Canvas/RatePopup/Rate");
+        Assert.Contains("[url] opened " + GameConfig.GAME_URL, reports.ToString());
+        Assert.False(shown("Canvas/RatePopup"));
+    }
+
+    [Fact]
     public void TwoStarsUnlockTheNextSongAndItsPromptPlaysIt() {
         playSong();
         playTiles(4);

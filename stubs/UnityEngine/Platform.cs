@@ -9,7 +9,7 @@ using System.Text.Json;
 
 namespace UnityEngine {
     public static class Time {
-        public const float frameTime = 1f / 60;
+        internal const float frameTime = 1f / 60;
         public static float timeScale = 1;
         public static float deltaTime { get; internal set; } = frameTime;
         public static float realtimeSinceStartup { get; internal set; }
