@@ -23,7 +23,6 @@ namespace UnityEngine {
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
         public override int GetHashCode() { return base.GetHashCode(); }
-        public override string ToString() { return name; }
 
         public static Object Instantiate(Object original) { return Cloner.clone(original); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.clone(original); }
