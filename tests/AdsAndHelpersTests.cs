@@ -150,8 +150,9 @@ public class AdsAndHelpersTests : SceneTest {
         Coroutiner.StartCoroutine(AppUtil.ShareWithCapture("again", new Texture2D(3, 3)));
         Host.Wait(0.1f);
         Assert.Equal(3, AppUtil.LoadTexture2D(AppUtil.IMAGE_FILE_NAME_SHARE).width);
-        Assert.Contains("look", log.ToString());
-        Assert.Contains("again", log.ToString());
+        string shared = " url= image=" + dataFolder + "/" + AppUtil.IMAGE_FILE_NAME_SHARE;
+        Assert.Contains("[share] text=look" + shared, reports.ToString());
+        Assert.Contains("[share] text=again" + shared, reports.ToString());
 
         AppUtil.SendAnalyticsEvent("song_played", new Dictionary<string, object> { { "song", "despacito" } });
         Assert.Contains("[analytics] song_played song=despacito", reports.ToString());

@@ -112,6 +112,8 @@ public class GameplayTests : SceneTest {
         playSong();
         playTiles(1);
         loseRun();
+        // The container's 2 s ease up at the miss ends first, or its last frames undo the revival's move.
+        Host.Wait(1);
         click("Canvas/GameResult/RevivalDialog/Revive");
         Assert.Contains("[Unity Ads] rewardedVideo shown", reports.ToString());
         Assert.False(shown("Canvas/GameResult/RevivalDialog"));

@@ -151,7 +151,6 @@ public class MenuTests : SceneTest {
     public void TheTutorialStepsThroughAndStartsAgain() {
         Tutorial tutorial = GameStatic.ins.tutorial;
         click("Canvas/MainMenu/Tutorial");
-        Host.Frame();
         Assert.Equal(tutorial.descriptions[0], text("Canvas/Tutorial/Description"));
         click("Canvas/Tutorial/Next");
         click("Canvas/Tutorial/Next");
@@ -176,8 +175,9 @@ public class MenuTests : SceneTest {
     public void ShareWritesAScreenshotAndSharesTheText() {
         click("Canvas/MainMenu/Share");
         Host.Wait(0.6f);
-        Assert.True(File.Exists(Path.Combine(dataFolder, AppUtil.IMAGE_FILE_NAME_SHARE)));
-        Assert.Contains(GameConfig.SHARE_TEXT, log.ToString());
+        string image = Path.Combine(dataFolder, AppUtil.IMAGE_FILE_NAME_SHARE);
+        Assert.Contains("[share] text=" + GameConfig.SHARE_TEXT + " url= image=" + dataFolder + "/" + AppUtil.IMAGE_FILE_NAME_SHARE, reports.ToString());
+        Assert.True(File.Exists(image));
     }
 
     [Fact]

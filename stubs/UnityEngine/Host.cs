@@ -54,7 +54,7 @@ namespace UnityEngine {
             Frame();
         }
 
-        // A press on the button at path, only where it is active in the hierarchy.
+        // A press on the button at path, only where it is active in the hierarchy; its frame runs to its end.
         public static bool Click(string path) {
             Button button = GameObject.Find(path)?.GetComponent<Button>();
             if (button == null) {
@@ -63,6 +63,7 @@ namespace UnityEngine {
             }
             try { button.onClick.Invoke(); }
             catch (Exception e) { Debug.LogError(e); }
+            Frame();
             return true;
         }
 
@@ -74,6 +75,7 @@ namespace UnityEngine {
             }
             try { scrollbar.value = value; }
             catch (Exception e) { Debug.LogError(e); }
+            Frame();
             return true;
         }
 

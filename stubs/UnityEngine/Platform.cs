@@ -142,7 +142,7 @@ namespace UnityEngine {
         private static string dataPath;
         public static string bundleIdentifier = "com.example.game";
         public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
+        public static bool isMobilePlatform { get { return true; } }
 
         // Settable here (tests use a fresh folder); by default a folder under the user's home.
         public static string persistentDataPath {
