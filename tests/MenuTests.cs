@@ -122,7 +122,6 @@ public class MenuTests : SceneTest {
     [Fact]
     public void TheStoreSellsAndSelectsBalls() {
         click("Canvas/MainMenu/Store");
-        Host.Frame();
         Assert.Equal("0", text("Canvas/Store/Diamonds"));
         Assert.Equal("Selected", text("Canvas/Store/Balls/BallSelected0/State"));
         Assert.Equal("Locked", text("Canvas/Store/Balls/BallSelected1/State"));
