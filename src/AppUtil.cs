@@ -187,8 +187,9 @@ public class AppUtil {
 		if (!Application.isEditor)
 			fileName = AppUtil.FilePath + "/" + fileName;
 		// LoadImage replaces the 0x0 size with the image's own size. Null is returned when
-		// decoding fails.
-		if (tex.LoadImage(LoadBin(fileName)))
+		// there is no such file or decoding fails.
+		byte[] data = LoadBin(fileName);
+		if (data != null && tex.LoadImage(data))
 			return tex;
 		else
 			return null;

@@ -118,8 +118,9 @@ namespace UnityEngine {
             }
         }
 
+        // As in Unity, null data throws; data that is no image gives false.
         public bool LoadImage(byte[] data) {
-            if (data == null) return false;
+            if (data == null) throw new ArgumentNullException("data");
             try {
                 ImageResult image = ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
                 resize(image.Width, image.Height, image.Data);
