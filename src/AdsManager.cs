@@ -273,6 +273,10 @@ public class AdsManager : MonoBehaviour {
     {
         string adUnitId = admob_full_video_id;
 
+        // The one replaced is destroyed, so its native ad is released.
+        if (interstitial != null) {
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd(adUnitId);
         AdRequest request = new AdRequest.Builder().Build();
         interstitial.LoadAd(request);

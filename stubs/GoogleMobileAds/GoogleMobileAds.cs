@@ -62,6 +62,8 @@ namespace GoogleMobileAds.Api {
             loaded = false;
             Console.WriteLine("[AdMob] interstitial shown");
         }
+
+        public void Destroy() { loaded = false; }
     }
 
     public class RewardBasedVideoAd {
