@@ -145,18 +145,18 @@ public class AdsManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// The next video is requested first. The result is then decided by rewardAdsSuccess, which
-    /// OnAdRewarded sets while the video plays.
+    /// The result is decided by rewardAdsSuccess, which OnAdRewarded sets while the video plays.
+    /// The next video is requested after it, so a failed reload is not taken for this view's result.
     /// </summary>
     public void HandleRewardBasedVideoClosed(object sender, System.EventArgs args)
     {
-        RequestRewardBasedVideo();
         Debug.Log("Done reward video. Try load again");
         if (!rewardAdsSuccess) {
             RewardError();
         } else {
             Reward();
         }
+        RequestRewardBasedVideo();
     }
 
     /// <summary>
@@ -360,11 +360,16 @@ public class AdsManager : MonoBehaviour {
 
     }
 
+    /// <summary>
+    /// Each view answers once: its callbacks are dropped after the answer, so a later load failure
+    /// calls neither.
+    /// </summary>
     public void Reward() {
         if (adsRewardSuccessCb != null) {
             adsRewardSuccessCb();
         }
         rewardAdsSuccess = true;
+        adsRewardSuccessCb = adsRewardFailCb = null;
     }
 
     public void RewardError()
@@ -372,6 +377,7 @@ public class AdsManager : MonoBehaviour {
         if (adsRewardFailCb != null) {
             adsRewardFailCb();
         }
+        adsRewardSuccessCb = adsRewardFailCb = null;
     }
     #endregion
 

@@ -965,9 +965,8 @@ public class GameController : MonoBehaviour
 
         foreach (GameObject gameObj in boxSquarePool.listInUse)
         {
-            // -1 marks no reference yet, so the first box in use sets it regardless of its touched
-            // state.
-            if (boxToY == -1)
+            // -1 marks no reference yet, so the first untouched box in use sets it.
+            if (boxToY == -1 && !gameObj.GetComponent<BoxBase>().isTouched)
             {
                 boxToY = gameObj.transform.localPosition.y;
             }
@@ -999,7 +998,7 @@ public class GameController : MonoBehaviour
         ArrayList listBoxSquareLongToRemove = new ArrayList();
         foreach (GameObject gameObj in boxSquareLongPool.listInUse)
         {
-            if (boxToY == -1)
+            if (boxToY == -1 && !gameObj.GetComponent<BoxBase>().isTouched)
             {
                 boxToY = gameObj.transform.localPosition.y;
             }
@@ -1033,13 +1032,14 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Replay destroys pooled objects; a round change only returns them to the pools. Both reset
-    /// counters and move the container back to the origin.
+    /// Replay destroys pooled objects, and forgets the boxes still under a finger; a round change
+    /// only returns them to the pools. Both reset counters and move the container back to the origin.
     /// </summary>
     private void _resetBox(bool isDestroy = false)
     {
         if (isDestroy)
         {
+            touchedBoxs.Clear();
             this.boxSquareBonusPool.destroyAll();
             this.boxSquarePool.destroyAll();
             this.boxSquareLongPool.destroyAll();

@@ -123,9 +123,21 @@ public class GameplayTests : SceneTest {
         click("Canvas/GameContainer/ButtonStart");
         Assert.Equal(GameController.GAME_STATE.PLAYING, game.gameState);
 
+        // Lost by a tap beside the next tile, with the tiles just played still below it.
+        playTiles(2);
+        Vector2 p = screenOf(nextTile(), 1);
+        Host.Tap(p.x < 540 ? p.x + 270 : p.x - 270, p.y);
         loseRun();
         Assert.True(shown("Canvas/GameResult/RevivalDialog"));
+        // Through AdMob's video, whose reload then fails: that failure is no second answer.
+        UnityEngine.Advertisements.Advertisement.noFill = true;
+        GoogleMobileAds.Api.MobileAds.noFill = true;
         click("Canvas/GameResult/RevivalDialog/Revive");
+        Assert.Contains("[AdMob] rewarded video shown", reports.ToString());
+        Assert.False(shown("Canvas/GameResult/ResultScreen"));
+        lowest = tiles().First();
+        Assert.False(lowest.isTouched);
+        Assert.Equal(game.defaulBoxPos[0].position.y, lowest.transform.position.y, 3);
         click("Canvas/GameContainer/ButtonStart");
         Assert.Equal(2, GameStatic.ins.numberRevival);
         loseRun();
@@ -185,6 +197,19 @@ public class GameplayTests : SceneTest {
         Assert.True(shown("Canvas/GameContainer/ButtonStart"));
         Assert.Equal("0", text("Canvas/GameContainer/Score"));
         Assert.Empty(tiles());
+
+        // A run lost with a finger still on a tile: that tile counts for nothing in the replay.
+        click("Canvas/GameContainer/ButtonStart");
+        BoxBase first = nextTile();
+        Assert.True(waitUntil(() => first.transform.position.y < game.bottom1Transform.position.y + 0.2f));
+        Vector2 p = screenOf(tiles()[1], 1);
+        Host.Hold(p.x, p.y, 0.3f);
+        loseRun();
+        click("Canvas/GameResult/RevivalDialog/NoThanks");
+        click("Canvas/GameResult/ResultScreen/Replay");
+        click("Canvas/GameContainer/ButtonStart");
+        playTiles(1);
+        Assert.Equal("1", text("Canvas/GameContainer/Score"));
     }
 
     [Fact]
