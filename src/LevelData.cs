@@ -1,89 +1,141 @@
 using System.Collections;
+using System.IO;
+using SimpleJSON;
 using UnityEngine;
 
-public class MusicNoteData {
-    public float startTime;
-    public int id;
-    public int vol;
-    public float noteLength;
-    public int offsetTime;
-    public float sizeY;
+public class LevelData {
+    public int minLength;
+    public int maxLength;
 
-    public bool isGenerate;
-    public bool isPlayed;
+    public int numNote;
+    public int numberNoteStar1;
+    public int numberNoteStar2;
+    public int numberNoteStar3;
+    public string songName;
+    public string singer;
+    public string songID;
+    public int offsetSpeed;
 
-    public MusicNoteData() { }
+    public int scoreStar1;
+    public int scoreStar2;
+    public int scoreStar3;
 
-    /// <summary>
-    /// The shorter constructors leave offsetTime and sizeY at 0. In BoxBase, a note with sizeY 0
-    /// sounds on the first touch.
-    /// </summary>
-    public MusicNoteData(int id, int vol, float time_start, float length)
-    {
-        this.id = id;
-        this.vol = vol;
-        startTime = time_start;
-        noteLength = length;
-        isPlayed = false;
-        isGenerate = false;
-    }
+    public ArrayList listSegments = new ArrayList();
 
-    public MusicNoteData(int id, int vol, float time_start, float length, int offset_time)
-    {
-        this.id = id;
-        this.vol = vol;
-        startTime = time_start;
-        noteLength = length;
-        offsetTime = offset_time;
-        isPlayed = false;
-        isGenerate = false;
-    }
+    public LevelData() {
 
-    public MusicNoteData(int id, int vol, float time_start, float length, int offset_time, float size_y)
-    {
-        this.id = id;
-        this.vol = vol;
-        startTime = time_start;
-        noteLength = length;
-        offsetTime = offset_time;
-        sizeY = size_y;
-        isPlayed = false;
-        isGenerate = false;
     }
 
     /// <summary>
-    /// Clears only the play flags, so the same note objects can be played again on a later run.
+    /// Loads a Resources text asset at "Level/" + name; if the asset is missing, the cast yields
+    /// null and .text throws a NullReferenceException, which the IOException handler below does not
+    /// catch.
     /// </summary>
-    public void reset() {
-        isPlayed = false;
-        isGenerate = false;
+    public LevelData(string name) {
+        string loadedLvl = string.Empty;
+        try {
+            Debug.Log("loadLevel :: " + name);
+            loadedLvl = (Resources.Load("Level/" + name) as TextAsset).text;
+
+            JSONNode data = JSON.Parse(loadedLvl);
+
+            minLength = data["min_length"].AsInt;
+            maxLength = data["max_length"].AsInt;
+            songID = name;
+            songName = data["songName"];
+            singer = data["singer"];
+            numNote = data["num_note"].AsInt;
+            offsetSpeed = data["speed_offset"].AsInt;
+            // Star scores fall back to 10, 20 and 1000 when the key is absent from the JSON.
+            scoreStar1 = data["score_star_1"] == null ? 10 : data["score_star_1"].AsInt;
+            scoreStar2 = data["score_star_2"] == null ? 20 : data["score_star_2"].AsInt;
+            scoreStar3 = data["score_star_3"] == null ? 1000 : data["score_star_3"].AsInt;
+
+            // Star note thresholds scale with numNote, e.g. numNote 30 gives 9 (floor of 9.99), 30
+            // and 60.
+            numberNoteStar1 = Mathf.FloorToInt(numNote * 0.33333334f);
+            numberNoteStar2 = Mathf.FloorToInt(numNote * 1f);
+            numberNoteStar3 = Mathf.FloorToInt(numNote * 2f);
+
+            Debug.Log("numNote :: " + numNote);
+
+            // Each segment is stored as a Hashtable keyed by JSON field names; MusicController
+            // reads the "notes" key and casts its entries back to ArrayList, so these keys and
+            // types must stay in step.
+            this.listSegments.Clear();
+
+            JSONArray tracksArr = data["track_1"].AsArray;
+
+            for (int i = 0; i < tracksArr.Count; i++) {
+                JSONClass track = tracksArr[i].AsObject;
+
+                Hashtable segment = new Hashtable();
+                segment.Add("start_time", track["start_time"].AsInt);
+                segment.Add("end_time", track["end_time"].AsInt);
+                segment.Add("speed", track["speed"].AsFloat);
+                segment.Add("offset_time", track["offset_time"].AsInt);
+                segment.Add("segment_name", track["segment_name"]);
+
+
+                ArrayList notes = new ArrayList();
+                // Structure: segment "notes" is a list of bars, each bar is a list of note infos,
+                // and each note info holds "notes" and "extra_notes" lists of MusicNoteData.
+                foreach (JSONArray notesInBar in track["notes"].AsArray) {
+                    ArrayList listNote = new ArrayList();
+                    foreach (JSONClass note in notesInBar) {
+                        ArrayList listLongNote = new ArrayList();
+                        foreach (JSONClass longNote in note["notes"].AsArray) {
+                            int noteID = longNote["note_id"].AsInt;
+                            float startTime = longNote["start_time"].AsFloat;
+                            int vol = longNote["vol"].AsInt;
+                            float length = longNote["length"].AsFloat;
+                            float sub_size_y = longNote["sub_size_y"].AsFloat;
+
+                            // Main notes are built with offset 0; only the extra notes below carry
+                            // their own offset_time.
+                            MusicNoteData noteData = new MusicNoteData(noteID, vol, startTime, length, 0, sub_size_y);
+                            listLongNote.Add(noteData);
+                        }
+
+                        ArrayList listShotNote = new ArrayList();
+                        foreach (JSONClass shotNote in note["extra_notes"].AsArray) {
+                            int noteID = shotNote["note_id"].AsInt;
+                            float startTime = shotNote["start_time"].AsFloat;
+                            int vol = shotNote["vol"].AsInt;
+                            float length = shotNote["length"].AsFloat;
+                            int offset = shotNote["offset_time"].AsInt;
+                            float sub_size_y = shotNote["sub_size_y"].AsFloat;
+
+                            MusicNoteData noteData = new MusicNoteData(noteID, vol, startTime, length, offset, sub_size_y);
+                            listShotNote.Add(noteData);
+                        }
+
+                        Hashtable noteInfo = new Hashtable();
+                        noteInfo.Add("num", note["num"].AsInt);
+                        noteInfo.Add("length", note["length"].AsFloat);
+                        noteInfo.Add("size_y", note["size_y"].AsFloat);
+                        // Each note info copies the segment speed, so readers need not look up the
+                        // parent segment.
+                        noteInfo.Add("speed", track["speed"].AsFloat);
+                        noteInfo.Add("notes", listLongNote);
+                        noteInfo.Add("extra_notes", listShotNote);
+
+                        listNote.Add(noteInfo);
+                    }
+
+                    notes.Add(listNote);
+                }
+                segment.Add("notes", notes);
+
+                this.listSegments.Add(segment);
+            }
+        } catch (IOException e) {
+
+            Debug.LogError(e.ToString());
+
+        }
     }
 
-    public void log() {
-        Debug.Log("note :: " + id + " - startTime :: " + startTime 
-            + " - noteLength :: " + noteLength
-            + " - vol :: " + vol
-            + " - sizeY :: " + sizeY);
-    }
-}
-
-public class SegmentData {
-    public int startTime;
-    public int endTime;
-    public int offsetTime;
-    public float speed;
-    public ArrayList listNotes;
-
-    public SegmentData() { }
-
-    /// <summary>
-    /// The note list is kept by reference, not copied.
-    /// </summary>
-    public SegmentData(int startTime, int endTime, int offsetTime, float speed, ArrayList listNotes) {
-        this.startTime = startTime;
-        this.endTime = endTime;
-        this.offsetTime = offsetTime;
-        this.speed = speed;
-        this.listNotes = listNotes;
+    public void ResetData(int trackID) {
     }
 }
