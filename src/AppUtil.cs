@@ -139,7 +139,7 @@ public class AppUtil {
 		string fileName = AppUtil.IMAGE_FILE_NAME_SHARE;
 		
 		if (!Application.isEditor)
-			fileName = AppUtil.FilePath + "/PianoTiles.png";
+			fileName = AppUtil.FilePath + "/" + AppUtil.IMAGE_FILE_NAME_SHARE;
 		Share(text, fileName);
 	}
 
@@ -155,7 +155,7 @@ public class AppUtil {
 		string fileName = AppUtil.IMAGE_FILE_NAME_SHARE;
 		
 		if (!Application.isEditor)
-			fileName = AppUtil.FilePath + "/PianoTiles.png";
+			fileName = AppUtil.FilePath + "/" + AppUtil.IMAGE_FILE_NAME_SHARE;
 		Share(text, fileName);
 	}
 

@@ -221,7 +221,7 @@ public class BoxBase : MonoBehaviour {
     /// line is 2.3 shorter.
     /// </summary>
     public void setScaleBox(float scaleY, int numNote) {
-        if (numNote == 1 || numNote == GameController.BOX_SQUARE_BONUS) {
+        if (numNote == GameController.BOX_SQUARE || numNote == GameController.BOX_SQUARE_BONUS) {
             this.sizeY = scaleY;
             transform.localScale = new Vector2(1.54f, scaleY);
         }
@@ -421,7 +421,7 @@ public class BoxBase : MonoBehaviour {
             int score = calculateScore();
             gameController.updateScore(gameController.score + score);
 
-            if (num != 1 && num != GameController.BOX_SQUARE_BONUS) {
+            if (num != GameController.BOX_SQUARE && num != GameController.BOX_SQUARE_BONUS) {
                 gameController.playAddScoreText(this, score);
             }
             isCalculateScore = true;
@@ -433,11 +433,11 @@ public class BoxBase : MonoBehaviour {
     /// Example: held 7 gives 3, held 6 gives 2, and never held gives 0.
     /// </summary>
     public int calculateScore() {
-        if (num == 1) {
-            return 1;
+        if (num == GameController.BOX_SQUARE) {
+            return GameController.SCORE_NOTE_SINGLE;
         }
         else if (num == GameController.BOX_SQUARE_BONUS) {
-            return 2;
+            return GameController.SCORE_NOTE_BONUS;
         }
         else {
             int score = Mathf.CeilToInt(maxSizeTouchY / 3);

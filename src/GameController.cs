@@ -158,7 +158,7 @@ public class GameController : MonoBehaviour
         updateNumStarUI(currentStar);
         updateEffectByStar(currentStar);
         _resetBox();
-        startGame(1);
+        startGame(NEXT_ROUND_STATE);
 
         Debug.Log("startNextRound :: " + currentRound);
     }
@@ -167,7 +167,7 @@ public class GameController : MonoBehaviour
     {
         _resetBox();
         isBonusTime = true;
-        startGame(2);
+        startGame(NEXT_BONUS_TIME);
 
         Debug.Log("startBonusTime :: ");
     }

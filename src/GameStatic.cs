@@ -218,7 +218,7 @@ public class GameStatic : MonoBehaviour {
     }
 
     public int getNumberSongClient() {
-        return PlayerPrefs.GetInt("number_song_client", 40);
+        return PlayerPrefs.GetInt("number_song_client", GameConfig.NUMBER_SONG_OFFLINE);
     }
 
     public void addListSongExtends(string songID) {}

@@ -47,15 +47,15 @@ public class LevelData {
             numNote = data["num_note"].AsInt;
             offsetSpeed = data["speed_offset"].AsInt;
             // Star scores fall back to 10, 20 and 1000 when the key is absent from the JSON.
-            scoreStar1 = data["score_star_1"] == null ? 10 : data["score_star_1"].AsInt;
-            scoreStar2 = data["score_star_2"] == null ? 20 : data["score_star_2"].AsInt;
-            scoreStar3 = data["score_star_3"] == null ? 1000 : data["score_star_3"].AsInt;
+            scoreStar1 = data["score_star_1"] == null ? GameConfig.SCORE_STAR_1 : data["score_star_1"].AsInt;
+            scoreStar2 = data["score_star_2"] == null ? GameConfig.SCORE_STAR_2 : data["score_star_2"].AsInt;
+            scoreStar3 = data["score_star_3"] == null ? GameConfig.SCORE_STAR_3 : data["score_star_3"].AsInt;
 
             // Star note thresholds scale with numNote, e.g. numNote 30 gives 9 (floor of 9.99), 30
             // and 60.
-            numberNoteStar1 = Mathf.FloorToInt(numNote * 0.33333334f);
-            numberNoteStar2 = Mathf.FloorToInt(numNote * 1f);
-            numberNoteStar3 = Mathf.FloorToInt(numNote * 2f);
+            numberNoteStar1 = Mathf.FloorToInt(numNote * GameConfig.NUMBER_NOTE_STAR_1_RATIO);
+            numberNoteStar2 = Mathf.FloorToInt(numNote * GameConfig.NUMBER_NOTE_STAR_2_RATIO);
+            numberNoteStar3 = Mathf.FloorToInt(numNote * GameConfig.NUMBER_NOTE_STAR_3_RATIO);
 
             Debug.Log("numNote :: " + numNote);
 

@@ -268,10 +268,10 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate
 			RandomListSong ();
 		}
 
-		// The unlock pass runs once per setup key 3. Using a new key makes it run again for
+		// The unlock pass runs once per SONG_DATA_VERSION. Raising it makes it run again for
 		// existing players.
-		if (!GameStatic.ins.isSetupStatusListSong (3)) {
-			GameStatic.ins.setupStatusListSong (3);
+		if (!GameStatic.ins.isSetupStatusListSong (GameConfig.SONG_DATA_VERSION)) {
+			GameStatic.ins.setupStatusListSong (GameConfig.SONG_DATA_VERSION);
 
 			// check status of song from high score
 			foreach (Song song in songData.listSong) {
@@ -282,7 +282,7 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate
 				}
 
 				// check high score of current song, if star >= 2 => unlock it
-				if (GameStatic.getHighScoreStar (song.id) >= 2) {
+				if (GameStatic.getHighScoreStar (song.id) >= GameConfig.NUMBER_STAR_TO_UNLOCK_SONG) {
 					GameStatic.ins.setSongStatus (song.id, 1);
 					continue;
 				}
@@ -294,7 +294,7 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate
 					continue;
 				}
 				// check high score
-				if (GameStatic.getHighScoreStar (lastSong.id) >= 2) {
+				if (GameStatic.getHighScoreStar (lastSong.id) >= GameConfig.NUMBER_STAR_TO_UNLOCK_SONG) {
 					GameStatic.ins.setSongStatus (song.id, 1);
 					continue;
 				}
@@ -341,11 +341,11 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate
 				if (textNoticeIndex == -1 && i > 0) {
 					var highScoreStar = GameStatic.getHighScoreStar (song.id);
 					// Three ads unlock a song. After 1 ad, 2 remain.
-					var numberAdsUnlock = 3 - GameStatic.ins.getNumberAdsOfSong (song.id);
+					var numberAdsUnlock = GameConfig.NUMBER_ADS_TO_UNLOCK_SONG - GameStatic.ins.getNumberAdsOfSong (song.id);
 					var isUnlock = GameStatic.ins.isSongUnlock (song.id);
 					var hightScoreOfPrevSong = GameStatic.getHighScoreStar (songData.listSong [i - 1].id);
 
-					if (!isUnlock && highScoreStar < 2 && numberAdsUnlock > 0 && hightScoreOfPrevSong < 2) {
+					if (!isUnlock && highScoreStar < GameConfig.NUMBER_STAR_TO_UNLOCK_SONG && numberAdsUnlock > 0 && hightScoreOfPrevSong < GameConfig.NUMBER_STAR_TO_UNLOCK_SONG) {
 						textNoticeIndex = i;
 						// listSongs holds exactly i songs at this point, so the notice sits at
 						// list index i and this song at i + 1.
@@ -388,7 +388,7 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate
 		int highScore = GameStatic.getHighScoreStar (song.id);
 
 		// The ads count follows Song.unlock, while the lock state below follows the stored status.
-		int numberOfAdds = song.unlock ? 0 : 3 - GameStatic.ins.getNumberAdsOfSong (song.id);
+		int numberOfAdds = song.unlock ? 0 : GameConfig.NUMBER_ADS_TO_UNLOCK_SONG - GameStatic.ins.getNumberAdsOfSong (song.id);
 
 		bool isFavorite = GameStatic.ins.isFavoriteSong (song.id);
 

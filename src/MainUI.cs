@@ -63,7 +63,7 @@ public class MainUI : MonoBehaviour
 		Camera.main.orthographicSize = 3.125f / Camera.main.aspect;
 		mainSongUI.songNameTxt.text = GameConfig.MAIN_GAME_NAME;
 		mainSongUI.songID = GameConfig.MAIN_GAME_ID;
-		selectListSong(1);
+		selectListSong(ListSongController.ALL_SONGS);
 		// Dragging the scrollbar picks the tab. Values above 0.5 select favorites; anything else
 		// selects all songs.
 		scrollbar.onValueChanged.AddListener((float a) => {
@@ -102,7 +102,7 @@ public class MainUI : MonoBehaviour
 		GameStatic.saveHighScoreStar(songId, star);		
 		// Revival is offered while numberRevival is below 2; after that, results are shown
 		// directly. loadNewGame resets the count to 0.
-		if(GameStatic.ins.numberRevival < 2) {
+		if(GameStatic.ins.numberRevival < GameConfig.NUMBER_REVIVAL_TIME) {
 			gameResult.showRevivalDialog(song, score, GameStatic.getHighScore(songId), star, speed);
 		} else {
 			gameResult.showGameResult(song, score, GameStatic.getHighScore(songId), star, speed);
@@ -125,13 +125,13 @@ public class MainUI : MonoBehaviour
 		// The next song is offered only after 2 or more stars, and only if it is still locked, its
 		// high score is below 2 and it has fewer than 3 ads counted. unlockSongID then lets
 		// checkAndShowUnlockSong show the prompt.
-		if(star >= 2) {
+		if(star >= GameConfig.NUMBER_STAR_TO_UNLOCK_SONG) {
 			Song nextSong = listSongController.getNextSong(songId);
 
 			if(nextSong != null) {				
 				if(!GameStatic.ins.isSongUnlock(nextSong.id)) {
 					int highScore = GameStatic.getHighScore(nextSong.id);
-					if(highScore < 2 && GameStatic.ins.getNumberAdsOfSong(nextSong.id) < 3) {
+					if(highScore < 2 && GameStatic.ins.getNumberAdsOfSong(nextSong.id) < GameConfig.NUMBER_ADS_TO_UNLOCK_SONG) {
 						unlockSongID = nextSong.id;
 						GameStatic.ins.setSongStatus(unlockSongID, 1);
 					}
@@ -148,7 +148,7 @@ public class MainUI : MonoBehaviour
 	public void showMainMenu() {
 		GameSounds.ins.playMenuMusic();
 		mainMenu.SetActive(true);
-		selectListSong(1);
+		selectListSong(ListSongController.ALL_SONGS);
 		GameStatic.ins.gameController.gameState = GameController.GAME_STATE.PREPARING;
 		GameStatic.ins.currentScreen = GameStatic.GAME_SCREEN.MAIN_MENU_SCREEN;
 	}
@@ -272,26 +272,26 @@ public class MainUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Tab 1 is all songs with the scrollbar at 0; tab 2 is favorites with the scrollbar at 1. Any
-	/// other value does nothing.
+	/// ALL_SONGS sets the scrollbar to 0 and FAVOURITE_SONGS sets it to 1. Any other value does
+	/// nothing.
 	/// </summary>
 	public void selectListSong(int tab) {
-		if(tab == 1) {
+		if(tab == ListSongController.ALL_SONGS) {
 			tabAllSongs.setActive(true);
 			tabFavoriteSongs.setActive(false);
-			listSongController.loadListSong(1);
+			listSongController.loadListSong(ListSongController.ALL_SONGS);
 			scrollbar.value = 0;
 		}
-		else if(tab == 2) {
+		else if(tab == ListSongController.FAVOURITE_SONGS) {
 			tabAllSongs.setActive(false);
 			tabFavoriteSongs.setActive(true);
-			listSongController.loadListSong(2);
+			listSongController.loadListSong(ListSongController.FAVOURITE_SONGS);
 			scrollbar.value = 1;
 		}
 	}
 
 	private void ValueChangeCheck() {
-		selectListSong(scrollbar.value > 0.5f ? 2 : 1);
+		selectListSong(scrollbar.value > 0.5f ? ListSongController.FAVOURITE_SONGS : ListSongController.ALL_SONGS);
 		
 	}
 

@@ -85,7 +85,7 @@ public class MusicController {
     public ArrayList getNextNotesBonusTime() {
         // Bonus time hands out at most 50 batches; after that it returns null until resetData
         // clears the counter.
-        if (currentNoteBonus >= 50) {
+        if (currentNoteBonus >= GameController.NUMBER_NOTE_BONUS) {
             return null;
         }
 

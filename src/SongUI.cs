@@ -84,7 +84,7 @@ public class SongUI : EnhancedScrollerCellView
 		if (GameConfig.AUTO_PLAY) {
 			int numberAdsOfSong = GameStatic.ins.getNumberAdsOfSong (songID) + 1;
 			GameStatic.ins.setNumberAdsOfSong (songID, numberAdsOfSong);
-			int numAdsRemain = 3 - numberAdsOfSong;
+			int numAdsRemain = GameConfig.NUMBER_ADS_TO_UNLOCK_SONG - numberAdsOfSong;
 			if (numAdsRemain <= 0) {
 				GameStatic.ins.setSongStatus (songID, 1);
 				updateSongStatus (true, numAdsRemain);
@@ -99,7 +99,7 @@ public class SongUI : EnhancedScrollerCellView
 			AdsManager.ins.ShowRewardedAd (() => {
 				int numberAdsOfSong = GameStatic.ins.getNumberAdsOfSong (songID) + 1;
 				GameStatic.ins.setNumberAdsOfSong (songID, numberAdsOfSong);
-				int numAdsRemain = 3 - numberAdsOfSong;
+				int numAdsRemain = GameConfig.NUMBER_ADS_TO_UNLOCK_SONG - numberAdsOfSong;
 				if (numAdsRemain <= 0) {
 					GameStatic.ins.setSongStatus (songID, 1);
 					updateSongStatus (true, numAdsRemain);
