@@ -163,12 +163,12 @@ public class AppUtil {
 		yield return ShareWithCapture(text, GetRect(obj));
 	}
 
-	public static IEnumerator ScreenCapture(int capchaCnt, Rect? rect = null) {
+	public static IEnumerator ScreenCapture(int captureCount, Rect? rect = null) {
 		yield return new WaitForEndOfFrame();
 		string fileName = string.Empty;
 
 		// Even counts write file 1 and odd counts file 2, so the previous capture is kept.
-		if (capchaCnt % 2 == 0) { 
+		if (captureCount % 2 == 0) { 
 			fileName = AppUtil.IMAGE_FILE_NAME;
 		} else {
 			fileName = AppUtil.IMAGE_FILE_NAME_2;

@@ -64,8 +64,8 @@ public class MusicController {
         Hashtable segment = (Hashtable)this.levelData.listSegments[currentSegmentIndex];
         ArrayList notes = (ArrayList)segment["notes"];
         ArrayList notesInBar = (ArrayList)notes[currentNoteIndex];
-        Hashtable noInfo = (Hashtable)notesInBar[0];
-        ArrayList allNote = (ArrayList)noInfo["notes"];
+        Hashtable noteInfo = (Hashtable)notesInBar[0];
+        ArrayList allNote = (ArrayList)noteInfo["notes"];
         MusicNoteData noteData = (MusicNoteData)allNote[0];
 
         if (!noteData.isGenerate) {
@@ -132,8 +132,8 @@ public class MusicController {
         Hashtable segment = (Hashtable)this.levelData.listSegments[currentSegmentIndex];
         ArrayList notes = (ArrayList)segment["notes"];
         ArrayList notesInBar = (ArrayList)notes[currentNoteIndex];
-        Hashtable noInfo = (Hashtable)notesInBar[0];
-        ArrayList allNote = (ArrayList)noInfo["notes"];
+        Hashtable noteInfo = (Hashtable)notesInBar[0];
+        ArrayList allNote = (ArrayList)noteInfo["notes"];
         MusicNoteData noteData = (MusicNoteData)allNote[0];
 
         if (noteData.startTime <= currentTime && !noteData.isGenerate) {
