@@ -63,8 +63,8 @@ public class AdsModule : MonoBehaviour {
 		//select one 
 		JSONNode ads = listAds[index].AsObject;
 		ads_id = ads["id"].AsInt;
-		string img_url = (string)ads["img_url"];
-		string image_id = (string)ads["image_id"];
+		string img_url = ads["img_url"];
+		string image_id = ads["image_id"];
 		// Missing url, name or description become empty strings.
 		string urlLink = ads["url"] == null ? string.Empty : (string)ads["url"];
 		string name = ads["name"] == null ? string.Empty : (string)ads["name"];
@@ -150,7 +150,7 @@ public class AdsModule : MonoBehaviour {
 			if (oldAds == null || oldAds["version"].AsInt != ads["version"].AsInt) {
 				string img_url = ads["img_url"] == null ? string.Empty : (string)ads["img_url"];
 				if (!img_url.Equals(string.Empty)) {
-					string image_id = (string)ads["image_id"];
+					string image_id = ads["image_id"];
 					string image_path = getImagePath(image_id);
 					ImageDownloader.download(img_url, image_path, "image");
 				}

@@ -66,8 +66,8 @@ public class AppUtil {
 		RectTransform rt = obj.GetComponent<RectTransform>();
 		Rect rect = rt.rect;
 		Vector3 pos = rt.localPosition;
-		float xRate = (float)Screen.width / WIDTH;
-		float yRate = (float)Screen.height / HEIGHT;
+		float xRate = Screen.width / WIDTH;
+		float yRate = Screen.height / HEIGHT;
 		// localPosition is measured from the reference centre, so adding half of WIDTH and HEIGHT
 		// gives a bottom-left origin before scaling. On 720x1280, x 0 maps to 540 * 0.667 = 360.
 		Rect _res = new Rect((540 + pos.x) * xRate, (960 + pos.y) * yRate, rect.width * xRate, rect.height * yRate);
